@@ -148,7 +148,7 @@ namespace UnityStandardAssets.Water
                                                               sunHolder.transform.eulerAngles.y,
                                                               angle);
 
-                Color lightColor = Color.Lerp(lightComponent.color, finalSunColor, (t / duration) * 0.01f);
+                Color lightColor = Color.Lerp(lightComponent.color, finalColorLight, (t / duration) * 0.01f);
                 lightComponent.color = lightColor;
 
                 float volume = Mathf.Lerp(birds.volume, finalBirdsVolume, (t / duration) * 0.01f);
