@@ -63,7 +63,7 @@ namespace UnityEngine
         private static List<MonoBehaviour> Behaviours()
         {
             List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-            foreach (GameObject gameObject in objects.ToArray())
+            foreach (GameObject gameObject in objects)
             {
                 if (gameObject.activeSelf)
                 {
@@ -150,19 +150,9 @@ namespace UnityEngine
     {
         public GameObject gameObject;
 
-        public Transform transform
-        {
-            get { return gameObject.transform; }
-        }
-
         public T GetComponent<T>() where T : Component
         {
             return gameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return gameObject.GetComponent(type);
         }
     }
 
