@@ -35,12 +35,11 @@ public static class Program
         return new Color32(r, g, b, 255);
     }
 
-    private static AudioSource Sound(GameObject gameObject, float volume, float pitch = 1f)
+    private static void Sound(GameObject gameObject, float volume)
     {
         AudioSource source = gameObject.AddComponent<AudioSource>();
         source.volume = volume;
-        source.pitch = pitch;
-        return source;
+        source.pitch = 1f;
     }
 
     /// <summary>
