@@ -175,10 +175,16 @@ namespace UnityEngine
             parent.children.Add(this);
         }
 
-        public void Translate(float x, float y, float z)
+        public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
         {
             position = new Vector3(position.x + x, position.y + y, position.z + z);
         }
+    }
+
+    public enum Space
+    {
+        World,
+        Self
     }
 
     public class Light : Component

@@ -80,14 +80,14 @@ namespace UnityStandardAssets.Water
                 phaseCounter.Forward();
             }
 
-            // Either button's release unlocks both directions; the lock is shared between forward
-            // and backward.
-            if (GvrControllerInput.ClickButtonUp)
+            // Either button's release unlocks both directions once the other is not held; the lock
+            // is shared between forward and backward.
+            if (GvrControllerInput.ClickButtonUp && !GvrControllerInput.AppButton)
             {
                 controllerUnlocked = true;
             }
 
-            if (GvrControllerInput.AppButtonUp)
+            if (GvrControllerInput.AppButtonUp && !GvrControllerInput.ClickButton)
             {
                 controllerUnlocked = true;
             }

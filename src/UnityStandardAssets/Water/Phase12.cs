@@ -112,7 +112,7 @@ namespace UnityStandardAssets.Water
                 // result land on the target coordinates.
                 child.Translate(i - child.position.x,
                                 height - child.position.y,
-                                j - child.position.z);
+                                j - child.position.z, Space.World);
                 i += 200;
                 j += 200;
             }
