@@ -59,7 +59,7 @@ namespace UnityStandardAssets.Water
             skybox.SetColor("_Sunsetcolor", new Color32(224, 199, 151, 255));
 
             // Clouds are placed before any transition so every run starts with the same layout.
-            setCloudsPoditions();
+            setCloudsPositions();
 
             //Refraction Color
             m_WaterBase = (WaterBase)GameObject.Find("Water4Advanced").GetComponent(typeof(WaterBase));
@@ -90,7 +90,7 @@ namespace UnityStandardAssets.Water
         /// Places clouds on a diagonal at height 270, spaced 200 apart on x and z: the first at
         /// (-200, 270, -200), the second at (0, 270, 0), the third at (200, 270, 200), and so on.
         /// </summary>
-        void setCloudsPoditions()
+        void setCloudsPositions()
         {
             Transform[] cloudsPosition = GameObject.Find("CloudsToy Mngr").GetComponentsInChildren<Transform>();
 
