@@ -114,12 +114,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : Component
         {
-            return (T)GetComponent(typeof(T));
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return components.Find(type.IsInstanceOfType);
+            return (T)components.Find(component => component is T);
         }
 
         public T[] GetComponents<T>() where T : Component

@@ -62,7 +62,7 @@ namespace UnityStandardAssets.Water
             setCloudsPositions();
 
             //Refraction Color
-            m_WaterBase = (WaterBase)GameObject.Find("Water4Advanced").GetComponent(typeof(WaterBase));
+            m_WaterBase = GameObject.Find("Water4Advanced").GetComponent<WaterBase>();
             // sharedMaterial changes apply to every object using it and, with ExecuteInEditMode,
             // can persist in the material asset after edit-mode runs.
             m_WaterBase.sharedMaterial.SetColor("_BaseColor", new Color32(9, 14, 24, 255));

@@ -53,7 +53,7 @@ namespace UnityStandardAssets.Water
             phaseCounter = GameObject.Find("Scenario_Counter").GetComponent<PhaseCounter>();
 
             //Refraction Color
-            m_WaterBase = (WaterBase)GameObject.Find("Water4Advanced").GetComponent(typeof(WaterBase));
+            m_WaterBase = GameObject.Find("Water4Advanced").GetComponent<WaterBase>();
         }
 
         // Update is called once per frame

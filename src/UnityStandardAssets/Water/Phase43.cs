@@ -54,7 +54,7 @@ namespace UnityStandardAssets.Water
             phaseCounter = GameObject.Find("Scenario_Counter").GetComponent<PhaseCounter>();
 
             //Refraction Color
-            m_WaterBase = (WaterBase)GameObject.Find("Water4Advanced").GetComponent(typeof(WaterBase));
+            m_WaterBase = GameObject.Find("Water4Advanced").GetComponent<WaterBase>();
 
             // CloudsToy colors are changed through its properties each frame, so it must exist
             // under this exact object name.

@@ -60,7 +60,7 @@ namespace UnityStandardAssets.Water
             cloudsToy = GameObject.Find("CloudsToy Mngr").GetComponent<CloudsToy>();
 
             //Refraction Color
-            m_WaterBase = (WaterBase)GameObject.Find("Water4Advanced").GetComponent(typeof(WaterBase));
+            m_WaterBase = GameObject.Find("Water4Advanced").GetComponent<WaterBase>();
 
             lightComponent = GameObject.Find("Directional_Light").GetComponent<UnityEngine.Light>();
             sunHolder = GameObject.Find("Sun holder");
